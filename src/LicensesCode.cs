@@ -25,7 +25,7 @@ namespace SOLVOVIK.Common
         /// <param name="encoding">编码方式</param>
         public static void Write(string filePath, string fileContent, Encoding encoding)
         {
-            using (StreamWriter streamWriter = new StreamWriter(filePath))
+            using (StreamWriter streamWriter = new StreamWriter(filePath, false, encoding))
             {
                 streamWriter.Write(fileContent);
                 streamWriter.Close();

@@ -175,23 +175,23 @@ namespace SOLVOVIK.Common
         //取网卡mac地址
         public static string GetMacAddress()
         {
-            String strHDInfo = "";
-            ManagementClass ManCpu = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection Col = ManCpu.GetInstances();
-            foreach (ManagementObject mo in Col)
+            String strMacAddress = "";
+            ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
+            ManagementObjectCollection col = mc.GetInstances();
+            foreach (ManagementObject mo in col)
             {
                 if ((bool)mo["IPEnabled"])
                 {//取mac
-                    strHDInfo = mo["MacAddress"].ToString();
+                    strMacAddress = mo["MacAddress"].ToString();
                     break;
                 }
                 mo.Dispose();
             }
-            if (!strHDInfo.Equals(""))
+            if (!strMacAddress.Equals(""))
             {
-                strHDInfo = GetChar(strHDInfo);
+                strMacAddress = GetChar(strMacAddress);
             }
-            return strHDInfo;
+            return strMacAddress;
         }
         //去特殊字符只保留数字字母
         private static string GetChar(string str)

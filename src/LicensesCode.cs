@@ -167,7 +167,7 @@ namespace SOLVOVIK.Common
             }
             if (!strHDInfo.Equals(""))
             {
-                strHDInfo = GetChar(strHDInfo);
+                strHDInfo = GetLettersAndDigits(strHDInfo);
             }
             return strHDInfo;
         }
@@ -189,12 +189,12 @@ namespace SOLVOVIK.Common
             }
             if (!strMacAddress.Equals(""))
             {
-                strMacAddress = GetChar(strMacAddress);
+                strMacAddress = GetLettersAndDigits(strMacAddress);
             }
             return strMacAddress;
         }
         //去特殊字符只保留数字字母
-        private static string GetChar(string str)
+        private static string GetLettersAndDigits(string str)
         {
             string patt = @"[a-z]|\d";
             Regex reg = new Regex(patt, RegexOptions.IgnoreCase);
